@@ -7,7 +7,7 @@ list() { sed -n "/id=\"$1\"/,/<\/select>/s/.*<option[^>]*>\(.*\)<\/option>.*/\1/
 counts() { for i in 0 1 2 3 4; do sed -n "s/.*id=\"lbSL$i\">\([^<]*\)<.*/\1/p" $P; done | paste -sd' '; }
 post() {
     curl -s -o $P -w '%{http_code}' "$URL?user_id=1" --data-urlencode "__VIEWSTATE=$(field __VIEWSTATE)" \
-        --data-urlencode "__EVENTVALIDATION=$(field __EVENTVALIDATION)" -d "hdId=$(field hdId)" -d cboPhongThi=1 "$@"
+        --data-urlencode "__EVENTVALIDATION=$(field __EVENTVALIDATION)" -d "hdId=$(field hdId)" -d cboPhongThi=${ROOM:-1} "$@"
 }
 sqlite3 "$DB" "INSERT INTO account (id,HoDem,Ten) VALUES (1,'Vũ','A'),(2,'Vũ','B'),(3,'Vũ','C'),(4,'Vũ','D'),(5,'Vũ','E'),(6,'Vũ','G');
 INSERT INTO tblCauTrucDeThi VALUES (1, 45);
@@ -20,7 +20,7 @@ check "rooms" "$(list cboPhongThi)" "[Chọn ph&#242;ng thi]|P.101"
 check "user_id with a quote" "$(curl -s "$URL?user_id=1%27" | grep -c 'Chọn ph')" 1
 
 # Job 2: room 0 shows nothing; a room shows its candidates by status (one in the exam has no end).
-check "choose nothing" "$(post -d cboPhongThi=0 -d __EVENTTARGET=cboPhongThi) $(counts)" "200 (0) (0) (0) (0) (0)"
+check "choose nothing" "$(ROOM=0 post -d __EVENTTARGET=cboPhongThi) $(counts)" "200 (0) (0) (0) (0) (0)"
 check "choose room 1" "$(post -d __EVENTTARGET=cboPhongThi) $(counts)" "200 (1) (1) (1) (1) (1)"
 check "windows" "$(for i in 0 1 2 3 4; do list lstDuThi$i; done | paste -sd'|')" "1. Vũ A|1. Vũ B|1. Vũ C|1. Vũ D|1. Vũ E"
 
