@@ -37,7 +37,7 @@ public partial class DieuHanhThi : BasePage
     private static string sLocDanhSachID(string value)
     {
         if (string.IsNullOrEmpty(value))
-            return value;
+            return "NULL";
         List<string> ids = new List<string>();
         foreach (string s in value.Split(','))
         {
@@ -45,7 +45,7 @@ public partial class DieuHanhThi : BasePage
             if (int.TryParse(s.Trim(), out id))
                 ids.Add(id.ToString());
         }
-        return string.Join(",", ids.ToArray());
+        return ids.Count > 0 ? string.Join(",", ids.ToArray()) : "NULL";
     }
     #endregion
     #region Xử lý sự kiện
